@@ -1,0 +1,7 @@
+namespace RalvoRo.LabEvent
+{
+    public enum MsgChannel
+    {
+        UI
+    }
+}

@@ -1,0 +1,8 @@
+namespace RalvoRo.VLabDataManager
+{
+    public class LabObjectFixWndData
+    {
+        public string id;
+        public bool isRightClick;
+    }
+}
