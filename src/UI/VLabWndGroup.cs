@@ -289,7 +289,7 @@ namespace RalvoRo.UI
             groupRoot.anchorMin = Vector2.zero;
             groupRoot.anchorMax = Vector2.one;
             groupRoot.offsetMin = Vector2.zero;
-            groupRoot.offsetMax = Vector2.one;
+            groupRoot.offsetMax = Vector2.zero;
         }
 
         void ReOrder()

@@ -236,9 +236,8 @@ namespace RalvoRo.UI
 
         public VLabWndBase LoadWnd(WndGroupType groupType, string wndAssetName, Transform parent)
         {
-            // The prefab path is built from the group folder alone, so wndAssetName does not take
-            // part in which prefab gets loaded.
-            string wndPath = string.Format("{0}{1}/", ResoucesPathConfig.Res_WndPath, groupType);
+            // The prefab path is the group folder followed by the window's name, as CreateWnd loads it.
+            string wndPath = string.Format("{0}{1}/{2}", ResoucesPathConfig.Res_WndPath, groupType, wndAssetName);
             Transform uiPrefab = LoadUIPrefab(wndPath, parent);
             if (null == uiPrefab)
             {
