@@ -285,14 +285,21 @@ namespace RalvoRo.UI
                 return null;
             }
 
+            // The layer is the group's before the window's hooks run, since windows such as
+            // LabObjFixItem place themselves by it in OnRefresh.
+            go.layer = wndGroup.GroupRoot.gameObject.layer;
+
             //-----窗体脚本--------
             VLabWndForm form = go.AddComponent<VLabWndForm>();
             // Init must run before AddWndForm, because ReOrder sets Depth and sibling order on the
             // form as soon as it joins the group.
             form.Init(wndGroup, wndAssetName, wndData);
+            // A window that closed itself while opening (bad data) has left its group already.
+            if (null == form.WndGroup)
+            {
+                return null;
+            }
             wndGroup.AddWndForm(form);
-
-            go.layer = wndGroup.GroupRoot.gameObject.layer;
 
             return form;
         }
