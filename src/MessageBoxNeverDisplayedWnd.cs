@@ -161,10 +161,8 @@ namespace RalvoRo
                     break;
             }
 
-            // Every button closes the box after its events fire. Because the lookup is by type
-            // name, with a Multiple model this may close a different instance than the one
-            // clicked.
-            VLabUIComponent.Instance.CloseWnd<MessageBoxNeverDisplayedWnd>();
+            // Every button closes the box that was clicked after its events fire.
+            CloseWnd();
         }
     }
 }

@@ -112,11 +112,10 @@ namespace RalvoRo
         {
             //方案二：跟随按钮的位置变化而冒泡中的文本的位置，性能较差
             if (bShown) {
-                // Repositions only when the target moved; the offset is not reapplied here, so
-                // after a move the tip sits at the target's own position.
+                // Repositions only when the target moved, keeping the offset that ShowTips applied.
                 if (_position != _target.position && bHover && _tipFit != null)
                 {
-                    _tipFit.transform.position = _target.position;
+                    _tipFit.transform.position = new Vector3(_target.position.x + _offset.x, _target.position.y + _offset.y, _target.position.z);
                     _position = _target.position;
                 }
                 //如果现在已经显示了Tips,则检测如果点击到屏幕上了则取消显示Tips

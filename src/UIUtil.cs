@@ -237,11 +237,10 @@ namespace RalvoRo
         public static void SetFixUIPos(GameObject Go3D, Vector3 pos, Vector2 offset = new Vector2(),
             Vector2 ratioOffset = new Vector2(), LabCameraType cType = LabCameraType.Town3D, float facor = 1f)
         {
-            // The cType parameter is ignored; this always uses the Town3D camera. pos is a world
-            // position and is converted to screen space below.
+            // pos is a world position and is converted to screen space with the cType camera below.
             var rtfTransform = Go3D.transform as RectTransform;
             var size = rtfTransform.sizeDelta;
-            var cam = LabCameraMgr.Instance.GetCamera(LabCameraType.Town3D).CameraObject;
+            var cam = LabCameraMgr.Instance.GetCamera(cType).CameraObject;
             var screenSize = cam.ViewportToScreenPoint(Vector3.one);
             var widthRatio = size.x / Screen.width * screenSize.x;
             var heightRatio = size.y / Screen.height * screenSize.y;
@@ -287,9 +286,8 @@ namespace RalvoRo
         public static void SetUIPos(GameObject Go3D, Transform trans, Vector2 offset = new Vector2(),
             LabCameraType cType = LabCameraType.Town3D)
         {
-            // The Town3D camera is always used, whatever cType is passed. The result is handed on
-            // as if it were a screen position.
-            Vector3 screenSize = LabCameraMgr.Instance.GetCamera(LabCameraType.Town3D).CameraObject.ScreenToWorldPoint(trans.position);
+            // The target's screen point, seen by the cType camera, is handed on as the position.
+            Vector3 screenSize = LabCameraMgr.Instance.GetCamera(cType).CameraObject.WorldToScreenPoint(trans.position);
 
             SetUIPos(Go3D, screenSize, offset);
         }

@@ -220,12 +220,12 @@ namespace RalvoRo.UI
 
             if (tempEnd.x > Screen.width)
             {
-                temp += new Vector2(Screen.width - tempStart.x, 0);
+                temp += new Vector2(tempEnd.x - Screen.width, 0);
                 isNeedFix = true;
             }
             if (tempEnd.y > Screen.height)
             {
-                temp += new Vector2(0, Screen.height - tempStart.y);
+                temp += new Vector2(0, tempEnd.y - Screen.height);
                 isNeedFix = true;
             }
 
@@ -238,7 +238,7 @@ namespace RalvoRo.UI
             if (isNeedFix && RectTransformUtility.ScreenPointToLocalPointInRectangle(parentUIRect, temp, cam, out localPos))
             {
                 // The offset is subtracted, so a negative overflow at the left or bottom pushes
-                // the panel right or up.
+                // the panel right or up, and the overflow at the right or top pulls it back.
                 rectTransform.anchoredPosition -= localPos;
             }
         }

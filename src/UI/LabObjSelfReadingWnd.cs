@@ -125,6 +125,7 @@ namespace RalvoRo.UI
             }
 
             items.Clear();
+            base.OnClose();
         }
         #endregion
 
