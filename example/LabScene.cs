@@ -88,6 +88,18 @@ namespace RalvoRo.Example
             EngineHost.RunFrame(0.02f);
         }
 
+        /// <summary>A plain UI image (something the pointer can hit) under parent.</summary>
+        public static RectTransform NewImage(string name, Transform parent, Vector2 anchoredPosition, Vector2 size)
+        {
+            GameObject go = new GameObject(name) { layer = LayerMask.NameToLayer("UI") };
+            go.transform.SetParent(parent, false);
+            go.AddComponent<Image>();
+            RectTransform rect = (RectTransform)go.transform;
+            rect.anchoredPosition = anchoredPosition;
+            rect.sizeDelta = size;
+            return rect;
+        }
+
         /// <summary>The screen point at the centre of a UI element on an overlay canvas.</summary>
         public static Vector2 ScreenCenter(Transform t)
         {

@@ -48,11 +48,8 @@ namespace RalvoRo.Example
             LabScene.Click(LabScene.ScreenCenter(box.transform.Find("Yes")));
             Console.WriteLine("  box open after click: {0}", ui.FindWnd<MessageBoxNeverDisplayedWnd>() != null);
 
-            GameObject help = new GameObject("HelpButton");
-            help.transform.SetParent(ui.GetWndGroupRoot(WndGroupType.Normal), false);
-            help.AddComponent<Image>();
-            ((RectTransform)help.transform).anchoredPosition = new Vector2(-800, 400);
-            TipsItem.SetTips(help.transform, new TipsItem.TipsInfo(new Vector3(0, 40, 0), "Opens the lab manual"));
+            RectTransform help = LabScene.NewImage("HelpButton", ui.GetWndGroupRoot(WndGroupType.Normal), new Vector2(-800, 400), new Vector2(100, 40));
+            TipsItem.SetTips(help, new TipsItem.TipsInfo(new Vector3(0, 40, 0), "Opens the lab manual"));
             EngineHost.SetPointer(LabScene.ScreenCenter(help.transform));
             EngineHost.RunFrames(3);
             TipFitWnd tip = ui.FindWnd<TipFitWnd>();
