@@ -283,16 +283,12 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Delete = 127,
-        Escape = 27,
-        Return = 13
+        Delete = 127
     }
 
     public enum CursorMode
     {
-        Auto,
-        ForceSoftware
+        Auto
     }
 
     public static class Input

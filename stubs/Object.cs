@@ -87,8 +87,6 @@ namespace UnityEngine
         internal bool inScene;
         bool active = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool inScene)

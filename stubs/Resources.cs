@@ -14,13 +14,10 @@ namespace UnityEngine
 {
     public class Texture2D : Object
     {
-        public int width { get; internal set; }
-        public int height { get; internal set; }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
     }
 
     public class TextAsset : Object
@@ -55,9 +52,8 @@ namespace UnityEngine
             }
             else if (File.Exists(file + ".png"))
             {
-                byte[] png = File.ReadAllBytes(file + ".png");
-                Texture2D texture = new Texture2D { name = Path.GetFileName(path), width = BigEndian(png, 16), height = BigEndian(png, 20) };
-                asset = type == typeof(Sprite) ? new Sprite { name = texture.name, texture = texture } : (Object)texture;
+                string name = Path.GetFileName(path);
+                asset = type == typeof(Sprite) ? new Sprite { name = name } : (Object)new Texture2D { name = name };
             }
             else if (File.Exists(file + ".txt"))
             {
@@ -70,8 +66,6 @@ namespace UnityEngine
             loaded[key] = asset;
             return type.IsInstanceOfType(asset) ? asset : null;
         }
-
-        static int BigEndian(byte[] b, int at) => b.Length < at + 4 ? 0 : (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3];
     }
 
     /// <summary>

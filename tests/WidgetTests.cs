@@ -5,17 +5,13 @@ using RalvoRo.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static RalvoRo.Tests.Expect;
 
 namespace RalvoRo.Tests
 {
     public class WidgetTests
     {
         readonly VLabUIComponent ui = LabScene.Build();
-
-        static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
-        {
-            Assert.True((expected - actual).magnitude < tolerance, string.Format("expected {0}, got {1}", expected, actual));
-        }
 
         static void SetField(object target, string field, object value)
         {
@@ -120,21 +116,23 @@ namespace RalvoRo.Tests
             Assert.Equal(1360, Corners(item)[2].x, 2);
         }
 
-        [Fact]
-        public void AnEdgeHandleResizesAlongTheItemsOwnAxisWhenRotated()
+        [Theory]
+        [InlineData(90f, 960f, 640f, 960f, 700f)]
+        [InlineData(180f, 860f, 540f, 800f, 540f)]
+        [InlineData(270f, 960f, 440f, 960f, 380f)]
+        public void AnEdgeHandleResizesAlongTheItemsOwnAxisInEachRotationSector(float angle, float handleX, float handleY, float toX, float toY)
         {
-            EditBox box = Attach();
-            item.localRotation = Quaternion.Euler(0, 0, 90);
-            // The right-middle handle now stands above the centre; dragging it up widens the item.
-            Pointer(960, 640);
+            Attach();
+            item.localRotation = Quaternion.Euler(0, 0, angle);
+            Vector3 pinned = Corners(item)[0];
+            // The right-middle handle turns with the item; dragging it outward widens the item.
+            Pointer(handleX, handleY);
             Button(true);
-            Pointer(960, 700);
+            Pointer(toX, toY);
             Button(false);
 
             Assert.Equal(new Vector2(260, 100), item.sizeDelta);
-            Vector3[] corners = Corners(item);
-            Near(new Vector3(1010, 440), corners[0]);
-            Near(new Vector3(1010, 700), corners[3]);
+            Near(pinned, Corners(item)[0]);
         }
 
         [Fact]

@@ -9,22 +9,13 @@ using RalvoRo.VLabPublic.GeneralOperate;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static RalvoRo.Tests.Expect;
 
 namespace RalvoRo.Tests
 {
     public class WindowTests
     {
         readonly VLabUIComponent ui = LabScene.Build();
-
-        static void Near(Vector2 expected, Vector2 actual, float tolerance = 0.01f)
-        {
-            Assert.True((expected - actual).magnitude < tolerance, string.Format("expected {0}, got {1}", expected, actual));
-        }
-
-        static void Near(Vector3 expected, Vector3 actual)
-        {
-            Assert.True((expected - actual).magnitude < 1e-3f, string.Format("expected {0}, got {1}", expected, actual));
-        }
 
         static Vector2 Anchor(Component c) => ((RectTransform)c.transform).anchorMin;
 
