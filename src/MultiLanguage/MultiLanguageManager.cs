@@ -1,26 +1,14 @@
 using System;
+using RalvoRo;
 
 namespace MultiLanguage
 {
     /// <summary>
     /// 多语言管理：切换语言时通知已打开的窗体
     /// </summary>
-    public class MultiLanguageManager
+    public class MultiLanguageManager : Singleton<MultiLanguageManager>
     {
-        private static MultiLanguageManager instance;
         private string _language = "zh-CN";
-
-        public static MultiLanguageManager Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new MultiLanguageManager();
-                }
-                return instance;
-            }
-        }
 
         public event EventHandler OnLanguageChanged;
 
