@@ -100,7 +100,7 @@ namespace RalvoRo.Tests
             Assert.False(probe.gameObject.activeSelf);
             Assert.Same(probe, ui.ShowWnd("ProbeWnd", true));
             Assert.True(probe.gameObject.activeSelf);
-            Assert.Equal(new[] { "OnClose", "OnOpen" }, probe.Calls);
+            Assert.Equal(new[] { "OnClose", "OnOpen", "Setlanguage" }, probe.Calls);
         }
 
         [Fact]
@@ -137,18 +137,29 @@ namespace RalvoRo.Tests
         }
 
         [Fact]
-        public void LanguageChangeReachesOpenWindowsOnly()
+        public void LanguageChangeReachesShownWindowsOnly()
         {
             ProbeWnd open = ui.OpenWnd<ProbeWnd>();
-            VLabWndBase closed = ui.OpenWnd("AliasWnd");
-            closed.CloseWnd();
-            ProbeWnd closedProbe = (ProbeWnd)closed;
-            int before = closedProbe.Calls.Count;
+            ProbeWnd other = (ProbeWnd)ui.OpenWnd("AliasWnd");
+            System.Action change = () => MultiLanguageManager.Instance.Language = MultiLanguageManager.Instance.Language + "-x";
 
-            MultiLanguageManager.Instance.Language = MultiLanguageManager.Instance.Language + "-x";
-
+            other.ShowWnd(false);
+            int hidden = other.Calls.Count;
+            change();
             Assert.Equal("Setlanguage", open.Calls.Last());
-            Assert.Equal(before, closedProbe.Calls.Count);
+            Assert.Equal(hidden, other.Calls.Count);
+
+            // Shown again (twice), it takes the language it missed and follows the next change once.
+            other.ShowWnd(true);
+            other.ShowWnd(true);
+            other.Calls.Clear();
+            change();
+            Assert.Equal(new[] { "Setlanguage" }, other.Calls);
+
+            other.CloseWnd();
+            other.Calls.Clear();
+            change();
+            Assert.Empty(other.Calls);
         }
 
         [Fact]

@@ -43,7 +43,9 @@ namespace RalvoRo.UI
 
         /// <summary>
         /// This throws if the form is already closed, since CloseWnd nulls wndForm. Showing the
-        /// window again runs OnOpen without re-subscribing the language hook that OnClose removed.
+        /// window again runs OnOpen and then, as opening does, subscribes the language hook that
+        /// OnClose removed (once, even if the window was already shown) and applies the current
+        /// language.
         /// </summary>
         public void ShowWnd(bool bShow)
         {
@@ -53,6 +55,8 @@ namespace RalvoRo.UI
             if (bShow)
             {
                 OnOpen();
+                RemoveLanguageChangedEvent();
+                InitMultiLanguage();
             }
             else
             {
