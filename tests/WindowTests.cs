@@ -3,6 +3,7 @@ using System.Reflection;
 using MultiLanguage;
 using RalvoRo.Example;
 using RalvoRo.LabEvent;
+using RalvoRo.LabFramework;
 using RalvoRo.UI;
 using RalvoRo.VLabDataManager;
 using RalvoRo.VLabPublic.GeneralOperate;
@@ -220,6 +221,16 @@ namespace RalvoRo.Tests
             // Beside the button by the Fix (UI) camera: right of it, and below since it would pass 0.6 of the height.
             Vector2 button = item.transform.position;
             Near(new Vector2((button.x + 30) / 1920f, (button.y - 160) / 1080f), Anchor(wnd), 1e-4f);
+
+            // Fix on a second object while the window is open: the same window takes that object.
+            GameObject ammeter = new GameObject("Ammeter");
+            ammeter.transform.position = new Vector3(-3, 0.5f, 0);
+            ammeter.AddComponent<Renderer>();
+            LabObjectManager.Instance.RegisterLabObj("ammeter-guid", ammeter);
+            LabObjFixItem second = ui.OpenWnd<LabObjFixItem>(new LabObjectId { entityID = "Ammeter01", guid = "ammeter-guid" });
+            LabScene.Click(LabScene.ScreenCenter(second.transform));
+            Assert.Same(wnd, ui.FindWnd<LabObjFixClickWnd>());
+            Assert.Equal("Ammeter01", wnd.LabObjEntityId);
         }
 
         [Fact]

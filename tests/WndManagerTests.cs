@@ -45,9 +45,9 @@ namespace RalvoRo.Tests
             Assert.Equal(new[] { "InitWnd", "BindEvents", "OnOpen", "OnRefresh:data", "Setlanguage" }, wnd.Calls);
             Assert.Equal(new Vector2(300, 200), ((RectTransform)wnd.transform).sizeDelta);
             Assert.True(wnd.WndId > 0);
-            // By name the type is found across assemblies; Single hands back the open one untouched.
+            // By name the type is found across assemblies; Single hands back the open one, refreshed.
             Assert.Same(wnd, ui.OpenWnd("ProbeWnd", "again"));
-            Assert.DoesNotContain("OnRefresh:again", wnd.Calls);
+            Assert.Equal("OnRefresh:again", wnd.Calls.Last());
         }
 
         [Fact]

@@ -93,10 +93,14 @@ namespace RalvoRo.UI
 
             VLabWndForm wnd = wndGroup.GetWndForm(wndAssetName);
             // In Multiple mode a new instance is always created, even when one already exists.
-            // Otherwise an existing window is reused, and wndData is not applied to it.
+            // Otherwise an existing window is reused and refreshed with wndData.
             if (null == wnd || WndModelType.Multiple == modelType)
             {
                 wnd = CreateWnd(wndGroup, wndAssetName,wndData);
+            }
+            else
+            {
+                wnd.Logic.Refresh(wndData);
             }
             if (null == wnd)
             {
