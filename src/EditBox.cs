@@ -770,6 +770,8 @@ namespace RalvoRo
                 }
             }
 
+            sizeDelta = new Vector2(Mathf.Clamp(sizeDelta.x, minSize.x, maxSize.x), Mathf.Clamp(sizeDelta.y, minSize.y, maxSize.y));
+
             // 修改与原来相同，保证能够调整规整边界
             Vector2 originalSizeDeltaTemp = new Vector2(rectTransform.sizeDelta.x, rectTransform.sizeDelta.y);
             rectTransform.sizeDelta = sizeDelta;
@@ -1098,6 +1100,7 @@ namespace RalvoRo
             transform.SetParent(parent);
             transform.localScale = Vector3.one;
             transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
 
             var rt = instance.GetComponent<RectTransform>();
             rt.offsetMin = Vector2.zero;

@@ -41,12 +41,13 @@ namespace RalvoRo.Tests
         RectTransform area;
         RectTransform item;
 
-        /// <summary>An 800x600 limit area at the screen centre with a 200x100 item at its centre.</summary>
-        EditBox Attach(bool isContentEdit = false)
+        /// <summary>An 800x600 limit area at the screen centre with a 200x100 item at its centre, turned by angle.</summary>
+        EditBox Attach(bool isContentEdit = false, float angle = 0)
         {
             area = LabScene.NewImage("Area", ui.GetWndGroupRoot(WndGroupType.Normal), Vector2.zero, new Vector2(800, 600));
             area.GetComponent<Image>().raycastTarget = false;
             item = LabScene.NewImage("Item", area, Vector2.zero, new Vector2(200, 100));
+            item.localRotation = Quaternion.Euler(0, 0, angle);
             return EditBox.AttchEditBox(item, area, new Vector2(50, 50), LabScene.UICamera, isContentEdit);
         }
 
@@ -92,6 +93,36 @@ namespace RalvoRo.Tests
             Vector3[] corners = Corners(item);
             Near(new Vector3(860, 440), corners[0]);
             Near(new Vector3(1110, 590), corners[2]);
+        }
+
+        [Fact]
+        public void ACornerDraggedPastTheOppositeCornerStopsAtTheMinimumSize()
+        {
+            Attach();
+            Pointer(1060, 490);
+            Button(true);
+            Pointer(800, 650);
+            Button(false);
+
+            Assert.Equal(new Vector2(50, 50), item.sizeDelta);
+            Near(new Vector3(860, 590), Corners(item)[1]);
+        }
+
+        [Fact]
+        public void AFrameAttachedToARotatedItemHasItsHandlesOnTheItemsCorners()
+        {
+            Attach(angle: 90);
+            Vector3[] corners = Corners(item);
+            Pointer(corners[2].x, corners[2].y);
+            Assert.Equal("MouseLeftLowRightHigh", EngineHost.CursorTexture.name);
+
+            // The bottom-right corner, (1010, 640) on screen, resizes along the item's own axes.
+            Pointer(corners[3].x, corners[3].y);
+            Assert.Equal("MouseRightLowLeftHigh", EngineHost.CursorTexture.name);
+            Button(true);
+            Pointer(corners[3].x + 20, corners[3].y + 30);
+            Button(false);
+            Near(new Vector2(230, 120), item.sizeDelta);
         }
 
         [Fact]
