@@ -325,7 +325,7 @@ namespace RalvoRo
         /// </summary>
         private void SetupCursor(RectTransform t, Texture2D icon, Vector2 offset)
         {
-            var worldToScreenPoint = UICamera.WorldToScreenPoint(t.position);
+            Vector3 worldToScreenPoint = RectTransformUtility.WorldToScreenPoint(UICamera, t.position);
             var offset2 = Input.mousePosition - worldToScreenPoint;
             _cursorIcon = icon;
             Cursor.SetCursor(icon, new Vector2(offset2.x, offset2.y) + offset, CursorMode.Auto);

@@ -189,10 +189,11 @@ namespace RalvoRo.Tests
         [Fact]
         public void TheCursorFollowsTheHandleUnderThePointer()
         {
-            Attach();
+            EditBox box = Attach();
             EngineHost.RunFrame(0.02f);
             Pointer(860, 540);
             Assert.Equal("MouseLeftRight", EngineHost.CursorTexture.name);
+            Vector2 hotspot = EngineHost.CursorHotspot;
             Pointer(960, 590);
             Assert.Equal("MouseUpBottom", EngineHost.CursorTexture.name);
             Pointer(860, 590);
@@ -203,6 +204,14 @@ namespace RalvoRo.Tests
             Assert.Equal("MouseMove", EngineHost.CursorTexture.name);
             Pointer(100, 100);
             Assert.Equal("MouseDefault", EngineHost.CursorTexture.name);
+
+            // On an overlay canvas there is no UI camera: the handle and the hotspot are the same.
+            Object.Destroy(box.gameObject);
+            EngineHost.RunFrame(0.02f);
+            EditBox.AttchEditBox(item, area, new Vector2(50, 50), null);
+            Pointer(860, 540);
+            Assert.Equal("MouseLeftRight", EngineHost.CursorTexture.name);
+            Assert.Equal(hotspot, EngineHost.CursorHotspot);
         }
 
         [Fact]
