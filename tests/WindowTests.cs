@@ -276,6 +276,12 @@ namespace RalvoRo.Tests
             // The top-left-front corner (-0.5, 1, 0.5) on screen.
             Near(new Vector2((960 - 0.5f * 108) / 1920f, 0.5f), Anchor(wnd), 1e-4f);
 
+            // A second refresh replaces the items instead of adding to them.
+            wnd.Refresh(LabScene.LabObjId());
+            EngineHost.RunFrame(0.02f);
+            items = wnd.GetComponentsInChildren<LabObjSelfReadingItem>();
+            Assert.Equal(new[] { "U = 1.50 V", "I = 0.30 A" }, items.Select(i => i.GetComponent<Text>().text));
+
             ParaDataManager.Instance.SetShowCustomItem(LabScene.LabObjEntityId, false);
             wnd.SetWndActive();
             Assert.False(wnd.gameObject.activeSelf);

@@ -35,6 +35,13 @@ namespace RalvoRo.UI
             _id = data.entityID;
             _go = LabObjectManager.Instance.GetLabObjGoByID(data.guid);
 
+            // A refresh replaces the items of the last one.
+            for (int i = items.Count - 1; i >= 0; i--)
+            {
+                items[i].CloseWnd();
+            }
+            items.Clear();
+
             CreateItem();
         }
         #endregion
