@@ -326,9 +326,9 @@ namespace RalvoRo.UI
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             foreach (var item in assemblies)
             {
-                // Skips any assembly whose full name ends in "Element". The first match in load
-                // order wins.
-                if (!item.FullName.EndsWith("Element"))
+                // Skips any assembly whose name ends in "Element". The first match in load order
+                // wins.
+                if (!item.GetName().Name.EndsWith("Element"))
                 {
                     type = item.GetType(typeName);
                     if (null != type)
