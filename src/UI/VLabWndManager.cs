@@ -260,11 +260,11 @@ namespace RalvoRo.UI
         VLabWndForm CreateWnd(VLabWndGroup wndGroup, string wndAssetName, object wndData)
         {
             GameObject wndPrefab = null;
-            // Prefabs are cached by asset name without the group, so two groups that use the same
-            // asset name share one cached prefab.
-            if (_wndPrefab.ContainsKey(wndAssetName))
+            // Prefabs are cached by group and asset name, as each group loads from its own folder.
+            string wndPrefabKey = string.Format("{0}/{1}", wndGroup.Name, wndAssetName);
+            if (_wndPrefab.ContainsKey(wndPrefabKey))
             {
-                wndPrefab = _wndPrefab[wndAssetName];
+                wndPrefab = _wndPrefab[wndPrefabKey];
             }
             else
             {
@@ -274,7 +274,7 @@ namespace RalvoRo.UI
                     U3DUtil.LogAppDebug(string.Format("Prefab asset[{0}] not found!",wndAssetName));
                     return null;
                 }
-                _wndPrefab.Add(wndAssetName, wndPrefab);
+                _wndPrefab.Add(wndPrefabKey, wndPrefab);
             }
 
             // Instantiating from the cached prefab avoids loading the asset again each time a
