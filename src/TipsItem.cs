@@ -81,8 +81,8 @@ namespace RalvoRo
         }
 
         /// <summary>
-        /// Always adds a new component, so several TipsItems can sit on one target, each sharing
-        /// the single TipFitWnd.
+        /// Always adds a new component, so several TipsItems can sit on one target, each opening
+        /// and closing its own TipFitWnd.
         /// </summary>
         public TipsItem SetAnotherTips(Transform target, TipsInfo info)
         {
@@ -237,7 +237,11 @@ namespace RalvoRo
         }
 
         private void HideTips() {
-            VLabUIComponent.Instance.CloseWnd<TipFitWnd>();
+            // Only the tip this item opened is closed; another item's tip stays.
+            if (bShown && _tipFit != null)
+            {
+                _tipFit.CloseWnd();
+            }
             bShown = false;
         }
     }
