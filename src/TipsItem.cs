@@ -19,7 +19,6 @@ namespace RalvoRo
         private static readonly string PrefabPath = "UI/Wnd/Widget/Tip";
         private static readonly string PrefabPath_Right = "UI/Wnd/Widget/Tip_Right";
 
-        private UnityEngine.UI.Text _tipsText;
         private TipsTextCallback _callback;
 
         public struct TipsInfo
@@ -208,14 +207,13 @@ namespace RalvoRo
         }
 
         /// <summary>
-        /// _tipsText is never assigned in this class, so only the stored text changes; an open tip
-        /// keeps its old message until shown again.
+        /// Changes the text of the next show, and of the tip while it is open.
         /// </summary>
         public void ChangeTipsTxt(string newTxt){
             _textStr = newTxt;
-            if (_tipsText != null)
+            if (bShown && _tipFit != null)
             {
-                _tipsText.text = newTxt;
+                _tipFit.TipMessage = newTxt;
             }
         }
 

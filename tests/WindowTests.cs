@@ -127,7 +127,7 @@ namespace RalvoRo.Tests
             EngineHost.SetPointer(new Vector2(160, 940));
             EngineHost.RunFrame(0.02f);
             tips.ChangeTipsTxt("new");
-            Assert.Equal("old", ui.FindWnd<TipFitWnd>().TipMessage);
+            Assert.Equal("new", ui.FindWnd<TipFitWnd>().TipMessage);
             EngineHost.SetPointer(new Vector2(700, 700));
             EngineHost.RunFrame(0.02f);
             EngineHost.SetPointer(new Vector2(160, 940));
