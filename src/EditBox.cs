@@ -106,7 +106,7 @@ namespace RalvoRo
         {
             EventTrigger.Entry entry = new EventTrigger.Entry();
             entry.eventID = EventTriggerType.PointerDown;
-            entry.callback.AddListener((data) => { OnPointerDownDelegate((UnityEngine.EventSystems.PointerEventData)data); });
+            entry.callback.AddListener((data) => { OnPointerDownDelegate((PointerEventData)data); });
             foreach (var item in draglist)
             {
                 EventTrigger events = item.gameObject.GetComponent<EventTrigger>();
@@ -568,7 +568,7 @@ namespace RalvoRo
 
             var localPointerPosition = Vector2.zero;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(
-                parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, 
+                parentRectTransform, Input.mousePosition, UICamera, 
                 out localPointerPosition);
 
             // 这个是鼠标移动的实际坐标偏差
@@ -773,12 +773,12 @@ namespace RalvoRo
             sizeDelta = new Vector2(Mathf.Clamp(sizeDelta.x, minSize.x, maxSize.x), Mathf.Clamp(sizeDelta.y, minSize.y, maxSize.y));
 
             // 修改与原来相同，保证能够调整规整边界
-            Vector2 originalSizeDeltaTemp = new Vector2(rectTransform.sizeDelta.x, rectTransform.sizeDelta.y);
+            Vector2 originalSizeDeltaTemp = rectTransform.sizeDelta;
             rectTransform.sizeDelta = sizeDelta;
 
             var isExceed = false;
             // 限制调整大小的触发
-            Vector2 tempMin = new Vector2(rectTransform.offsetMin.x, rectTransform.offsetMin.y);
+            Vector2 tempMin = rectTransform.offsetMin;
             // 修改参数判定
             if (parentRectTransform.offsetMin.x - rectTransform.offsetMin.x > 0.05)
             {
@@ -791,7 +791,7 @@ namespace RalvoRo
                 isExceed = true;
             }
 
-            Vector2 tempMax = new Vector2(rectTransform.offsetMax.x, rectTransform.offsetMax.y);
+            Vector2 tempMax = rectTransform.offsetMax;
             if (parentRectTransform.offsetMax.x - rectTransform.offsetMax.x < -0.05)
             {
                 tempMax.x = parentRectTransform.offsetMax.x;
@@ -842,7 +842,7 @@ namespace RalvoRo
             //斜边长度
             var hLength = Mathf.Sqrt(axisX * axisX + axisY * axisY);
             //相对于自身中心的旋转角度
-            var tmpAngle = Mathf.Abs(57.29578f * Mathf.Atan(axisY / axisX));
+            var tmpAngle = Mathf.Abs(Mathf.Rad2Deg * Mathf.Atan(axisY / axisX));
 
             if (offsetX <= 0 && offsetY >= 0)
             {
@@ -862,8 +862,8 @@ namespace RalvoRo
             var rAngle = this.rectTransform.eulerAngles.z + tmpAngle;
 
             //求出对应的cos,sin值（这个不用自己算，使用即可）
-            var cosValue = Mathf.Cos(rAngle * 0.017453292f);
-            var sinValue = Mathf.Sin(rAngle * 0.017453292f);
+            var cosValue = Mathf.Cos(rAngle * Mathf.Deg2Rad);
+            var sinValue = Mathf.Sin(rAngle * Mathf.Deg2Rad);
 
             //到父节点的x轴，y轴位置
             var setPosX = hLength * cosValue;
@@ -886,7 +886,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.ALL;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -910,7 +910,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.LT;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -931,7 +931,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.LB;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -951,7 +951,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.RT;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -971,7 +971,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.RB;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -991,7 +991,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.ML;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -1011,7 +1011,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.MR;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -1031,7 +1031,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.MT;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
@@ -1051,7 +1051,7 @@ namespace RalvoRo
             rectTransform.pivot = newPivot;
             changeType = ChangeType.MB;
             originalSizeDelta = rectTransform.sizeDelta;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform.GetComponent<RectTransform>(), Input.mousePosition, UICamera, out originalLocalPointerPosition);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(parentRectTransform, Input.mousePosition, UICamera, out originalLocalPointerPosition);
             rectTransform.anchoredPosition = GetAnchoredPos(oldPivot, newPivot);
             isChangeSize = true;
         }
