@@ -37,7 +37,7 @@ namespace RalvoRo
             
             if (!canvas)
             {
-                canvas = gameObject.gameObject.AddComponent<Canvas>();
+                canvas = gameObject.AddComponent<Canvas>();
             }
 
             canvas.overrideSorting = true;

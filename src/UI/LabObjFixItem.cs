@@ -171,13 +171,12 @@ namespace RalvoRo.UI
                     // corners[3] is the bottom-right corner of the button, and the panel is placed
                     // relative to that point on screen.
                     Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(_camera, corners[3]);
-                    screenPoint = new Vector2(screenPoint.x, screenPoint.y);
 
                     Vector2 localPos;
                     Camera camera = Singleton<LabCameraMgr>.Instance.GetCamera(LabCameraType.Fix).CameraObject;
 
                     RectTransform parentUIRect = wnd.transform.parent as RectTransform;
-                    RectTransform uiForm = wnd.GetComponent<RectTransform>() as RectTransform;
+                    RectTransform uiForm = wnd.GetComponent<RectTransform>();
 
                     if (RectTransformUtility.ScreenPointToLocalPointInRectangle(parentUIRect, screenPoint, camera, out localPos))
                     {
