@@ -85,8 +85,8 @@ namespace RalvoRo
             // Here pos is taken to be in screen pixels, since it is divided by the camera's screen
             // size to get an anchor fraction.
             int flag = 0;
-            RectTransform rtraform = Go3D.transform as RectTransform;
-            Vector2 size = rtraform.sizeDelta;
+            RectTransform rTransform = Go3D.transform as RectTransform;
+            Vector2 size = rTransform.sizeDelta;
 
             Vector3 screenSize = LabCameraMgr.Instance.GetCamera(cType).CameraObject.ViewportToScreenPoint(Vector3.one);
             // Converts the UI size from Screen pixels into camera pixels. With a full-screen
@@ -124,9 +124,9 @@ namespace RalvoRo
 
 
             Vector2 anchorValue = new Vector2(x, y);
-            rtraform.anchorMin = anchorValue;
-            rtraform.anchorMax = anchorValue;
-            rtraform.anchoredPosition = Vector3.zero;
+            rTransform.anchorMin = anchorValue;
+            rTransform.anchorMax = anchorValue;
+            rTransform.anchoredPosition = Vector3.zero;
             return flag;
         }
 
@@ -141,7 +141,7 @@ namespace RalvoRo
             // size.xy is the extent checked toward the right and up; size.zw is the extent checked
             // toward the left and down. The right and top edges are tested first, so they win when
             // both would overflow.
-            RectTransform rtraform = Go3D.transform as RectTransform;
+            RectTransform rTransform = Go3D.transform as RectTransform;
             Vector3 screenSize = LabCameraMgr.Instance.GetCamera(cType).CameraObject.ViewportToScreenPoint(Vector3.one);
             float widthRatio1 = size.x / Screen.width * screenSize.x;
             float heightRatio1 = size.y / Screen.height * screenSize.y;
@@ -182,9 +182,9 @@ namespace RalvoRo
 
 
             Vector2 anchorValue = new Vector2(x, y);
-            rtraform.anchorMin = anchorValue;
-            rtraform.anchorMax = anchorValue;
-            rtraform.anchoredPosition = Vector3.zero;
+            rTransform.anchorMin = anchorValue;
+            rTransform.anchorMax = anchorValue;
+            rTransform.anchoredPosition = Vector3.zero;
         }
 
         /**
@@ -287,9 +287,9 @@ namespace RalvoRo
             LabCameraType cType = LabCameraType.Town3D)
         {
             // The target's screen point, seen by the cType camera, is handed on as the position.
-            Vector3 screenSize = LabCameraMgr.Instance.GetCamera(cType).CameraObject.WorldToScreenPoint(trans.position);
+            Vector3 screenPoint = LabCameraMgr.Instance.GetCamera(cType).CameraObject.WorldToScreenPoint(trans.position);
 
-            SetUIPos(Go3D, screenSize, offset);
+            SetUIPos(Go3D, screenPoint, offset);
         }
 
         /**
@@ -301,8 +301,7 @@ namespace RalvoRo
             // Uses the larger of the two axis ratios against 1920x1080. At 1280x1080 that is
             // max(0.667, 1) = 1, so the UI fills the screen and may be cropped rather than
             // letterboxed.
-            float value = Mathf.Max(Screen.width / ScreenWidth, Screen.height / ScreenHeight);
-            return value;
+            return Mathf.Max(Screen.width / ScreenWidth, Screen.height / ScreenHeight);
         }
 
         /**
