@@ -266,14 +266,14 @@ namespace RalvoRo.UI
         /// <param name="root"></param>
         void CreateGroup(Transform root)
         {
-            GameObject wndForm = new GameObject(string.Format("[{0}]", groupType));
-            wndForm.transform.SetParent(root);
-            wndForm.transform.localPosition = Vector3.zero;
-            wndForm.transform.localRotation = Quaternion.identity;
-            wndForm.transform.localScale = Vector3.one;
-            wndForm.layer = root.gameObject.layer;
+            GameObject groupObject = new GameObject(string.Format("[{0}]", groupType));
+            groupObject.transform.SetParent(root);
+            groupObject.transform.localPosition = Vector3.zero;
+            groupObject.transform.localRotation = Quaternion.identity;
+            groupObject.transform.localScale = Vector3.one;
+            groupObject.layer = root.gameObject.layer;
 
-            Canvas canvas = wndForm.AddComponent<Canvas>();
+            Canvas canvas = groupObject.AddComponent<Canvas>();
 
 
             // overrideSorting lets this nested canvas use its own sortingOrder instead of
@@ -281,9 +281,9 @@ namespace RalvoRo.UI
             canvas.overrideSorting = true;
             canvas.sortingOrder = (int)groupType;
 
-            wndForm.AddComponent<GraphicRaycasterGroup>();
+            groupObject.AddComponent<GraphicRaycasterGroup>();
 
-            groupRoot = wndForm.GetComponent<RectTransform>();
+            groupRoot = groupObject.GetComponent<RectTransform>();
             // The anchors stretch over the whole parent so that windows anchor against the full
             // area of the root.
             groupRoot.anchorMin = Vector2.zero;

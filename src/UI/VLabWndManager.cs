@@ -224,13 +224,13 @@ namespace RalvoRo.UI
         /// <returns></returns>
         public VLabWndBase ShowWnd(WndGroupType groupType, string wndAssetName, bool bShow)
         {
-            VLabWndBase wndForm = FindWnd(groupType, wndAssetName);
-            if (null == wndForm)
+            VLabWndBase wnd = FindWnd(groupType, wndAssetName);
+            if (null == wnd)
             {
                 return null;
             }
-            wndForm.ShowWnd(bShow);
-            return wndForm;
+            wnd.ShowWnd(bShow);
+            return wnd;
         }
 
         public Transform LoadUIItem(string uiItemPath, Transform parent)
